@@ -19,7 +19,7 @@ public class SoundLightReverbTrigger : MonoBehaviour
 
     public void Activate()
     {
-        SoundLight soundLight = SoundLight.Spawn(transform.position, 2.5f, minRadius, maxRadius, 0.1f, 1f);
+        SoundLight soundLight = SoundLight.Spawn(transform.position, 2.5f, minRadius, maxRadius);
         // Echo glows never activate other triggers. Chaining happens only through nextTrigger.
         soundLight.triggerReverbs = false;
 

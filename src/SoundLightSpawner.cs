@@ -17,7 +17,7 @@ public class SoundLightSpawner : MonoBehaviour
             // Only clicks that hit a collider spawn a glow, placed at the hit point.
             if (Physics.Raycast(ray, out hit))
             {
-                SoundLight.Spawn(hit.point, 2.5f, 0.1f, 2f, 0.1f, 1f);
+                SoundLight.Spawn(hit.point);
             }
         }
     }
