@@ -96,7 +96,7 @@ public class SoundLight : MonoBehaviour
     {
         GameObject soundLightObj = new GameObject("SoundLight");
         Light light = soundLightObj.AddComponent<Light>();
-        light.type = UnityEngine.LightType.Point;
+        light.type = LightType.Point;
         light.color = new Color(0.3f, 0.3f, 1f);
         // Fields set after AddComponent still apply, because Start runs later and reads them in
         // its first UpdateLight.
